@@ -111,6 +111,8 @@ public class player_controller : MonoBehaviour {
 			// Thrust input
 			if (Input.GetAxisRaw ("Thrust") > 0 && !state.stunned) {
 				accelerate ();	
+			} else if (!state.stunned) {
+				fx_thrusters.thrusting = false;
 			}
 
 			// Rotation input
