@@ -16,7 +16,7 @@ namespace UnityEngine {
 		internal static readonly List<(Object obj, double due)> destroyQueue = new List<(Object, double)>();
 		internal static double clock;
 		internal static int frame;
-		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+		static readonly Dictionary<(Type, string), (MethodInfo method, int parameters)> methods = new Dictionary<(Type, string), (MethodInfo, int)>();
 
 		/// <summary>Runs one frame of deltaTime seconds.</summary>
 		public static void Step(float deltaTime) {
@@ -58,26 +58,42 @@ namespace UnityEngine {
 
 		static void Each(string message) {
 			int count = scripts.Count;
-			for (int i = 0; i < count; i++)
-				if (scripts[i].started && Runs(scripts[i])) Send(scripts[i], message, null);
+			for (int i = 0; i < count; i++) {
+				MonoBehaviour s = scripts[i];
+				Action call = message == "Update" ? s.update : s.lateUpdate;
+				if (call != null && s.started && Runs(s))
+					try { call(); } catch (Exception e) { Console.Error.WriteLine(e); }
+			}
 		}
 
 		// Calls a message method by name, private ones included; an exception is written to
 		// standard error and the frame goes on.
 		internal static void Send(MonoBehaviour target, string message, object arg) {
-			Type type = target.GetType();
-			if (!methods.TryGetValue((type, message), out MethodInfo m)) {
-				for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-						.FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
-				methods[(type, message)] = m;
-			}
+			MethodInfo m = Find(target, message, out int parameters);
 			if (m == null) return;
 			try {
-				m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+				m.Invoke(target, parameters == 0 ? null : new[] { arg });
 			} catch (TargetInvocationException e) {
 				Console.Error.WriteLine(e.InnerException);
 			}
+		}
+
+		static MethodInfo Find(MonoBehaviour target, string message, out int parameters) {
+			Type type = target.GetType();
+			if (!methods.TryGetValue((type, message), out var found)) {
+				MethodInfo m = null;
+				for (Type t = type; m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+					m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+						.FirstOrDefault(x => x.Name == message && x.GetParameters().Length <= 1);
+				methods[(type, message)] = found = (m, m?.GetParameters().Length ?? 0);
+			}
+			parameters = found.parameters;
+			return found.method;
+		}
+
+		static Action Hook(MonoBehaviour s, string message) {
+			MethodInfo m = Find(s, message, out int parameters);
+			return m == null || parameters > 0 ? null : (Action)Delegate.CreateDelegate(typeof(Action), s, m);
 		}
 
 		internal static void SendToScripts(GameObject go, string message, object arg) {
@@ -102,7 +118,11 @@ namespace UnityEngine {
 		}
 
 		internal static void RegisterComponent(Component c) {
-			if (c is MonoBehaviour s) scripts.Add(s);
+			if (c is MonoBehaviour s) {
+				scripts.Add(s);
+				s.update = Hook(s, "Update");
+				s.lateUpdate = Hook(s, "LateUpdate");
+			}
 			if (c is Collider col) Physics.colliders.Add(col);
 		}
 

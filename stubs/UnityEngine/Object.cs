@@ -154,6 +154,7 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool awoken, started;
+		internal Action update, lateUpdate;
 
 		internal override void OnAwake() {
 			if (awoken) return;
@@ -211,13 +212,21 @@ namespace UnityEngine {
 		}
 
 		public Transform root => parentTransform == null ? this : parentTransform.root;
-		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+		// World position, rotation and scale, worked out from the root down.
+		internal void World(out Vector3 p, out Quaternion r, out Vector3 s) {
+			if (parentTransform == null) { p = localPosition; r = localRotation; s = localScale; return; }
+			parentTransform.World(out Vector3 pp, out Quaternion pr, out Vector3 ps);
+			p = pp + pr * Vector3.Scale(ps, localPosition);
+			r = pr * localRotation;
+			s = Vector3.Scale(ps, localScale);
+		}
+		public Vector3 lossyScale { get { World(out _, out _, out Vector3 s); return s; } }
 		public Vector3 position {
-			get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);
+			get { World(out Vector3 p, out _, out _); return p; }
 			set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
 		}
 		public Quaternion rotation {
-			get => parentTransform == null ? localRotation : parentTransform.rotation * localRotation;
+			get { World(out _, out Quaternion r, out _); return r; }
 			set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
 		}
 		public Vector3 forward {
@@ -225,9 +234,9 @@ namespace UnityEngine {
 			set => rotation = Quaternion.LookRotation(value);
 		}
 
-		public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 		public Vector3 InverseTransformPoint(Vector3 p) {
-			Vector3 s = lossyScale, q = Quaternion.Inverse(rotation) * (p - position);
+			World(out Vector3 wp, out Quaternion wr, out Vector3 s);
+			Vector3 q = Quaternion.Inverse(wr) * (p - wp);
 			return new Vector3(q.x / s.x, q.y / s.y, q.z / s.z);
 		}
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);

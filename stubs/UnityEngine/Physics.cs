@@ -45,9 +45,8 @@ namespace UnityEngine {
 		}
 		internal virtual float LocalRadius => 0;
 		// The collider grows with the largest axis of the object's world scale.
-		internal float Radius {
-			get { Vector3 s = transform.lossyScale; return LocalRadius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z))); }
-		}
+		internal float Radius => Scaled(LocalRadius, transform.lossyScale);
+		internal static float Scaled(float r, Vector3 s) => r * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
 	}
 
 	public class SphereCollider : Collider {
@@ -99,8 +98,13 @@ namespace UnityEngine {
 				&& !(c.isTrigger && queryTriggerInteraction == QueryTriggerInteraction.Ignore));
 
 		internal static void Step(float dt) {
-			foreach (Rigidbody r in Active.Select(c => c.attachedRigidbody).Where(r => r).Distinct().ToArray()) r.Move(dt);
-			var all = Active.Select(c => (c, p: c.transform.position, r: c.Radius, body: c.attachedRigidbody)).ToArray();
+			var active = Active.Select(c => (c, body: c.attachedRigidbody)).ToArray();
+			foreach (Rigidbody r in active.Select(a => a.body).Where(r => r).Distinct().ToArray()) r.Move(dt);
+			var all = new (Collider c, Vector3 p, float r, Rigidbody body)[active.Length];
+			for (int i = 0; i < all.Length; i++) {
+				active[i].c.transform.World(out Vector3 p, out _, out Vector3 s);
+				all[i] = (active[i].c, p, Collider.Scaled(active[i].c.LocalRadius, s), active[i].body);
+			}
 			var now = new HashSet<long>();
 			var enters = new List<(Collider, Collider, Vector3)>();
 			foreach (var a in all) {
