@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -6,9 +7,11 @@ using UnityEngine;
 static class Run {
 	public static GameObject Prefab(string path) => (GameObject)Resources.Load(path);
 
-	public static game_controller Start(int seed = 1) {
+	// setup may change the prefabs before the run starts.
+	public static game_controller Start(System.Action setup = null, int seed = 1) {
 		Engine.Reset();
 		Random.InitState(seed);
+		setup?.Invoke();
 		Object.Instantiate(Prefab("game_controller"));
 		Frames(2);
 		return game_controller.instance;
@@ -19,4 +22,22 @@ static class Run {
 	}
 
 	public static GameObject Spawn(string path, Vector3 position) => Object.Instantiate(Prefab(path), position, Quaternion.identity);
+
+	// The scripts of type T on the bodies or colliders within radius.
+	public static T[] Near<T>(Vector3 at, float radius) where T : Component =>
+		Physics.OverlapSphere(at, radius).Select(c => c.attachedRigidbody ? c.attachedRigidbody.GetComponent<T>() : c.GetComponent<T>())
+			.Where(t => t).Distinct().ToArray();
+}
+
+/// <summary>Counts the clones of its object, to tell when the game spawns an effect.</summary>
+public class Marker : MonoBehaviour {
+	public static int count;
+	void Awake() { count++; }
+
+	public static GameObject Make() {
+		var go = new GameObject("marker");
+		go.AddComponent<Marker>();
+		count = 0;
+		return go;
+	}
 }
