@@ -29,15 +29,15 @@ static class Run {
 			.Where(t => t).Distinct().ToArray();
 }
 
-/// <summary>Counts the clones of its object, to tell when the game spawns an effect.</summary>
+/// <summary>Counts the clones of the prefabs it is put on, to tell when the game spawns them.</summary>
 public class Marker : MonoBehaviour {
 	public static int count;
 	void Awake() { count++; }
 
-	public static GameObject Make() {
-		var go = new GameObject("marker");
-		go.AddComponent<Marker>();
+	public static GameObject On(string path) {
+		GameObject prefab = Run.Prefab(path);
+		prefab.AddComponent<Marker>();
 		count = 0;
-		return go;
+		return prefab;
 	}
 }

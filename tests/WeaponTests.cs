@@ -63,7 +63,7 @@ public class WeaponTests {
 	[Fact]
 	public void ProjectilesShowTheirHitEffectAndPunchThrough() {
 		Run.Start();
-		GameObject marker = Marker.Make();
+		GameObject marker = Marker.On("FX/Warp/warp_in");
 		var at = new Vector3(0, 500, 0);
 		Run.Spawn("Levels/Shared/mine", at + new Vector3(0, 0, 10));
 		Run.Spawn("Levels/Shared/mine", at + new Vector3(0, 0, 30));
