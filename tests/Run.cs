@@ -21,6 +21,12 @@ static class Run {
 		for (int i = 0; i < count; i++) Engine.Step(1f / 60);
 	}
 
+	public static void Press(string button, int frames) {
+		Input.SetButton(button, true);
+		Frames(frames);
+		Input.SetButton(button, false);
+	}
+
 	public static GameObject Spawn(string path, Vector3 position) => Object.Instantiate(Prefab(path), position, Quaternion.identity);
 
 	// The scripts of type T on the bodies or colliders within radius.

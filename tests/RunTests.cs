@@ -43,4 +43,77 @@ public class RunTests {
 		Assert.True(game.PlayerObject.transform.forward == new Vector3(1, 0, 0));
 		Assert.Equal(speed, body.velocity.magnitude);
 	}
+
+	[Fact]
+	public void RepairingTheThreeStationsOpensTheWarpgateToTheNextLevel() {
+		game_controller game = Run.Start();
+		hull_stats hull = game.player.GetHullStats();
+		hull.scrap = 100;
+		game.PlayerObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
+		Transform player = game.PlayerObject.transform;
+		station gate = game.warpgate.GetComponent<station>();
+		Input.SetButton("Interact", true);
+		player.position = game.warpgate.transform.position + new Vector3(0, 0, 100);
+		Run.Frames(2);
+		Assert.False(gate.repaired);
+		foreach (GameObject task in new[] { game.generator, game.navigation, game.server }) {
+			player.position = task.transform.position + new Vector3(0, 0, 100);
+			Run.Frames(1);
+			Assert.Equal("ONLINE", task.GetComponent<station>().statusDisplay.text);
+		}
+		Assert.Equal(70, hull.scrap);
+		Assert.True(game.generator_repaired && game.navigation_repaired && game.server_repaired);
+		Marker.On("FX/Warp/warpgate_FX");
+		player.position = game.warpgate.transform.position + new Vector3(0, 0, 100);
+		Run.Frames(2);
+		Input.SetButton("Interact", false);
+		Assert.True(gate.repaired);
+		Assert.True(gate.generator_icon.color == Color.green && gate.navigation_icon.color == Color.green && gate.server_icon.color == Color.green);
+		Assert.Equal(1, Marker.count);
+
+		player.position = game.warpgate.transform.position;
+		Run.Frames(1);
+		Assert.Equal(1, game.levelIndex);
+		Assert.False(game.generator_repaired);
+		Run.Frames(1);
+		Assert.False(gate);
+		Assert.True(game.warpgate && game.warpgate != gate.gameObject);
+		Assert.Equal(0, hull.scrap);
+		Assert.Equal("15", game.generator.GetComponent<station>().costDisplay.text);
+	}
+
+	[Fact]
+	public void TheHudShowsTheShipAndMessagesPointsAtTheStationsAndHidesDuringWarp() {
+		game_controller game = Run.Start();
+		hull_stats hull = game.player.GetHullStats();
+		UI_controller hud = game.PlayerObject.GetComponentInChildren<UI_controller>();
+		hull.shieldsCurrent = 20;
+		hull.scrap = 3;
+		game.player.displayMessage("Title", "Message", 0);
+		Run.Frames(60);
+		Assert.Equal(hull.shieldsCurrent, hud.shields_slider.value);
+		Assert.InRange(hull.shieldsCurrent, 20, 23);
+		Assert.Equal("3", hud.scrap_text.text);
+		Assert.Equal("Message", hud.module_message.text);
+		game.player.clearModule();
+		Assert.Equal("", hud.module_message.text);
+		game.player.displayMessage("Title", "Message", 1);
+		Run.Frames(61);
+		Assert.Equal("", hud.module_title.text);
+
+		GameObject[] objectives = { game.warpgate, game.generator, game.navigation, game.server };
+		for (int i = 0; i < 4; i++) {
+			Vector3 toward = (objectives[i].transform.position - hud.pointers[i].position).normalized;
+			Assert.True(Vector3.Distance(toward, hud.pointers[i].forward) < 0.01f);
+		}
+		Object.Destroy(game.server);
+		Run.Frames(2);
+		Assert.False(hud.pointers[3].gameObject.activeSelf);
+		Assert.True(hud.pointers[0].gameObject.activeSelf);
+
+		game.nextLevel();
+		Assert.False(hud.panel.activeSelf);
+		Run.Frames(1);
+		Assert.True(hud.panel.activeSelf);
+	}
 }

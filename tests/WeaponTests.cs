@@ -6,12 +6,6 @@ public class WeaponTests {
 	static game_controller StartWith(string secondary) => Run.Start(() =>
 		Run.Prefab("game_controller").GetComponent<game_controller>().secondary = Run.Prefab("Salvage/Weapons/" + secondary));
 
-	static void Press(string button, int frames) {
-		Input.SetButton(button, true);
-		Run.Frames(frames);
-		Input.SetButton(button, false);
-	}
-
 	[Fact]
 	public void FiringCountsDownTheClipAndReloads() {
 		game_controller game = Run.Start();
@@ -43,7 +37,7 @@ public class WeaponTests {
 		cannon.wep_stats.accuracy = 0;
 		cannon.wep_stats.projectileMagnitude = 3;
 		cannon.wep_stats.duration = 0.5f;
-		Press("FirePrimary", 2);
+		Run.Press("FirePrimary", 2);
 		projectile shot = Run.Near<projectile>(cannon.source[0].position, 5).Single();
 		Assert.Equal(3, shot.transform.localScale.x);
 		Assert.Equal(0, shot.GetComponent<Rigidbody>().velocity.x);
@@ -55,7 +49,7 @@ public class WeaponTests {
 
 		cannon.wep_stats.spread = 8;
 		Run.Frames(30);
-		Press("FirePrimary", 2);
+		Run.Press("FirePrimary", 2);
 		shot = Run.Near<projectile>(cannon.source[0].position, 5).Single();
 		Assert.InRange(shot.GetComponent<Rigidbody>().velocity.z, 300, 600);
 	}
@@ -96,7 +90,7 @@ public class WeaponTests {
 		game.PlayerObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		GameObject target = Run.Spawn("Levels/Shared/mine", p + new Vector3(120, 0, 100));
 		target.tag = "enemy";
-		Press("FireSecondary", 1);
+		Run.Press("FireSecondary", 1);
 		missile[] salvo = Run.Near<missile>(p, 20);
 		Assert.Equal(2, salvo.Length);
 		Assert.Equal(300, salvo[0].GetComponentInChildren<SphereCollider>().radius);
@@ -128,7 +122,7 @@ public class WeaponTests {
 		game.PlayerObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
 		weapon_controller launcher = game.PlayerObject.GetComponentsInChildren<weapon_controller>()[1];
 		launcher.wep_stats.duration = 1;
-		Press("FireSecondary", 2);
+		Run.Press("FireSecondary", 2);
 		turret deployed = Run.Near<turret>(launcher.source[0].position, 5).Single();
 		Assert.True(deployed.ally);
 		Assert.Equal(10, deployed.gameObject.layer);
@@ -143,7 +137,7 @@ public class WeaponTests {
 	public void TheDroneLauncherLaunchesAnAlliedDrone() {
 		game_controller game = StartWith("drone_launcher");
 		weapon_controller launcher = game.PlayerObject.GetComponentsInChildren<weapon_controller>()[1];
-		Press("FireSecondary", 1);
+		Run.Press("FireSecondary", 1);
 		AI_controller drone = Run.Near<AI_controller>(launcher.source[0].position, 5).Single();
 		Assert.True(drone.ally);
 	}
