@@ -9,7 +9,7 @@ public class LevelTests {
 			game_controller game = Run.Start(() =>
 				Run.Prefab("game_controller").GetComponent<game_controller>().levels = new[] { Run.Prefab("Levels/" + set + "/level") });
 			Transform level = game.warpgate.transform.root;
-			Transform[] parts = Enumerable.Range(0, level.childCount).Select(level.GetChild).ToArray();
+			Transform[] parts = level.GetComponentsInChildren<Transform>().Where(p => p.parent == level).ToArray();
 			string[] names = parts.Select(p => p.name).ToArray();
 			Assert.Equal(set, level.name);
 			Assert.Single(names, "stations");
@@ -20,12 +20,12 @@ public class LevelTests {
 			foreach (string folder in new[] { "CommonTerrain", "UncommonTerrain", "BackgroundTerrain" })
 				Assert.Contains(Resources.LoadAll("Levels/" + set + "/" + folder)[0].name, names);
 			Transform[] terrain = parts.Where(p => p.tag == "terrain").ToArray();
-			Assert.Equal(2001, terrain.Count(p => p.localScale.x >= 6 && p.position.y == 0 && p.position.magnitude > 12000));
-			// Placed with the overlap check: no two closer than the check's 20 units.
-			Vector3[] placed = terrain.Where(p => p.localScale.x < 6 || p.position.y < 0).Select(p => p.position).ToArray();
-			for (int i = 0; i < placed.Length; i++)
-				for (int j = i + 1; j < placed.Length; j++)
-					Assert.True(Vector3.Distance(placed[i], placed[j]) >= 20);
+			Transform[] edge = terrain.Where(p => p.localScale.x >= 6 && p.position.y == 0 && p.position.magnitude > 12000).ToArray();
+			Assert.Equal(2001, edge.Length);
+			// Placed with the overlap check: clear of every collider placed before by 20 units.
+			foreach (Transform p in terrain.Except(edge))
+				foreach (Transform e in edge)
+					Assert.True(Vector3.Distance(p.position, e.position) >= 20 + 20 * e.localScale.x);
 			// The player's spawn has cleared the terrain around it.
 			Assert.All(terrain, p => Assert.True(p.position.magnitude >= 400));
 		}

@@ -37,8 +37,8 @@ public class ScriptTests {
 		mounts.equipModule(Run.Prefab("Salvage/Modules/Common/armor_plating"));
 		mounts.equipDrone(Run.Prefab("Salvage/Drones/drone"));
 		Assert.Equal("weapons", mounts.weapon.transform.parent.name);
-		Assert.Equal("armor_plating", rig.transform.Find("modules").GetChild(0).name);
-		Assert.Equal("drone", rig.transform.Find("drones").GetChild(0).name);
+		Assert.NotNull(rig.transform.Find("modules").Find("armor_plating"));
+		Assert.NotNull(rig.transform.Find("drones").Find("drone"));
 	}
 
 	[Fact]
@@ -57,9 +57,9 @@ public class ScriptTests {
 		Run.Frames(1);
 		rotation spin = rock.GetComponent<rotation>();
 		Assert.True(spin.axis != Vector3.zero && spin.axis.x <= 1 && spin.axis.y <= 1 && spin.axis.z <= 1);
-		Vector3 before = rock.transform.rotation * Vector3.forward;
+		Quaternion before = rock.transform.rotation;
 		Run.Frames(1);
-		Assert.True(Vector3.Distance(before, rock.transform.rotation * Quaternion.Inverse(Quaternion.Euler(spin.axis * spin.speed)) * Vector3.forward) < 1e-4f);
+		Assert.True(Vector3.Distance(before * Quaternion.Euler(spin.axis * spin.speed) * Vector3.forward, rock.transform.forward) < 1e-4f);
 	}
 
 	[Fact]
@@ -144,8 +144,7 @@ public class ScriptTests {
 		Camera cam = Camera.main;
 		cam.GetComponent<DrawCameraFrustrum>().OnDrawGizmos();
 		Assert.True(Gizmos.color == Color.cyan);
-		Assert.True(Gizmos.matrix.MultiplyPoint(Vector3.zero) == cam.transform.position);
-		Assert.True(Vector3.Distance(Gizmos.matrix.MultiplyPoint(Vector3.forward), cam.transform.position + cam.transform.forward) < 1e-3f);
+		Assert.Equal(Matrix4x4.TRS(cam.transform.position, cam.transform.rotation, Vector3.one), Gizmos.matrix);
 		Assert.Equal((Vector3.zero, 60f, 5000f, 0.3f, 16f / 9), Gizmos.lastFrustum);
 	}
 

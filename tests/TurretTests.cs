@@ -59,22 +59,22 @@ public class TurretTests {
 		Run.Start();
 		var at = new Vector3(0, 500, 0);
 		Marker.On("FX/Explosions/exp_small");
-		turret enemy = Run.Spawn("Enemies/turret", at).GetComponent<turret>();
-		enemy.GetComponent<hull_stats>().armorCurrent = 0;
-		Run.Frames(1);
-		Assert.False(enemy);
-		Assert.Equal(1, Marker.count);
-		Assert.Equal(5, Run.Near<scrap>(at, 5).Length);
-
-		at.z = 1000;
 		turret ally = Run.Spawn("Enemies/turret", at).GetComponent<turret>();
 		ally.ally = true;
-		ally.death(1);
-		Run.Frames(55);
-		Assert.True(ally);
-		Run.Frames(10);
+		ally.GetComponent<hull_stats>().armorCurrent = 0;
+		Run.Frames(1);
 		Assert.False(ally);
-		Assert.Equal(2, Marker.count);
+		Assert.Equal(1, Marker.count);
 		Assert.Empty(Run.Near<scrap>(at, 5));
+
+		at.z = 1000;
+		turret enemy = Run.Spawn("Enemies/turret", at).GetComponent<turret>();
+		enemy.death(1);
+		Run.Frames(55);
+		Assert.True(enemy);
+		Run.Frames(10);
+		Assert.False(enemy);
+		Assert.Equal(2, Marker.count);
+		Assert.Equal(5, Run.Near<scrap>(at, 5).Length);
 	}
 }

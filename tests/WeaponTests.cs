@@ -59,19 +59,18 @@ public class WeaponTests {
 		Run.Start();
 		GameObject marker = Marker.On("FX/Warp/warp_in");
 		var at = new Vector3(0, 500, 0);
-		Run.Spawn("Levels/Shared/mine", at + new Vector3(0, 0, 10));
-		Run.Spawn("Levels/Shared/mine", at + new Vector3(0, 0, 30));
+		for (int z = 10; z <= 50; z += 20) Run.Spawn("Levels/Shared/mine", at + new Vector3(0, 0, z));
 		Run.Spawn("Levels/AsteroidBelt/CommonTerrain/asteroid", at + new Vector3(0, 0, -40));
 		projectile shot = Run.Spawn("Projectiles/bullet", at).GetComponent<projectile>();
 		shot.hit_FX = marker;
 		shot.terrain_hit_FX = null;
-		shot.punchthrough = 1;
+		shot.punchthrough = 2;
 		shot.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 60);
-		Run.Frames(15);
-		Assert.Equal(1, Marker.count);
+		Run.Frames(35);
+		Assert.Equal(2, Marker.count);
 		Assert.True(shot);
 		Run.Frames(20);
-		Assert.Equal(2, Marker.count);
+		Assert.Equal(3, Marker.count);
 		Assert.False(shot);
 
 		shot = Run.Spawn("Projectiles/bullet", at).GetComponent<projectile>();
@@ -79,7 +78,7 @@ public class WeaponTests {
 		shot.terrain_hit_FX = marker;
 		shot.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, -60);
 		Run.Frames(30);
-		Assert.Equal(3, Marker.count);
+		Assert.Equal(4, Marker.count);
 		Assert.False(shot);
 	}
 

@@ -25,13 +25,12 @@ namespace UnityEngine {
 		public float magnitude => (float)System.Math.Sqrt(x * x + y * y + z * z);
 		public Vector3 normalized => magnitude > 1e-5f ? this / magnitude : zero;
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
+		internal static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		// Unity compares vectors approximately.
 		public static bool operator ==(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-5f;
@@ -56,7 +55,7 @@ namespace UnityEngine {
 			return From(Num.Quaternion.CreateFromYawPitchRoll(y * d, x * d, z * d));
 		}
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
-		public static Quaternion Inverse(Quaternion q) => From(Num.Quaternion.Inverse(q.N));
+		internal static Quaternion Inverse(Quaternion q) => From(Num.Quaternion.Inverse(q.N));
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up) {
 			if (forward.magnitude < 1e-5f) return identity;
@@ -75,13 +74,12 @@ namespace UnityEngine {
 		internal Num.Matrix4x4 m;
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) =>
 			new Matrix4x4 { m = Num.Matrix4x4.CreateScale(s.N) * Num.Matrix4x4.CreateFromQuaternion(q.N) * Num.Matrix4x4.CreateTranslation(pos.N) };
-		public Vector3 MultiplyPoint(Vector3 p) => Vector3.From(Num.Vector3.Transform(p.N, m));
 	}
 
 	public struct Color {
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public static Color white => new Color(1, 1, 1);
+		internal static Color white => new Color(1, 1, 1);
 		public static Color cyan => new Color(0, 1, 1);
 		public static Color green => new Color(0, 1, 0);
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
@@ -97,7 +95,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public static float Floor(float f) => (float)System.Math.Floor(f);
-		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
+		internal static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 	}
 

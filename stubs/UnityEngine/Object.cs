@@ -92,7 +92,6 @@ namespace UnityEngine {
 		public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		public GameObject gameObject => this;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool enterScene) {
 			this.name = name;
@@ -102,7 +101,7 @@ namespace UnityEngine {
 
 		public int layer {
 			get => layerIndex;
-			set { if (value < 0 || value > 31) Debug.LogError("A game object can only be in one layer. The layer needs to be in the range [0...31]"); else layerIndex = value; }
+			set { if (value < 0 || value > 31) Debug.Log("A game object can only be in one layer. The layer needs to be in the range [0...31]"); else layerIndex = value; }
 		}
 
 		public void SetActive(bool value) {
@@ -220,7 +219,7 @@ namespace UnityEngine {
 			r = pr * localRotation;
 			s = Vector3.Scale(ps, localScale);
 		}
-		public Vector3 lossyScale { get { World(out _, out _, out Vector3 s); return s; } }
+		internal Vector3 lossyScale { get { World(out _, out _, out Vector3 s); return s; } }
 		public Vector3 position {
 			get { World(out Vector3 p, out _, out _); return p; }
 			set => localPosition = parentTransform == null ? value : parentTransform.InverseTransformPoint(value);
@@ -234,14 +233,12 @@ namespace UnityEngine {
 			set => rotation = Quaternion.LookRotation(value);
 		}
 
-		public Vector3 InverseTransformPoint(Vector3 p) {
+		internal Vector3 InverseTransformPoint(Vector3 p) {
 			World(out Vector3 wp, out Quaternion wr, out Vector3 s);
 			Vector3 q = Quaternion.Inverse(wr) * (p - wp);
 			return new Vector3(q.x / s.x, q.y / s.y, q.z / s.z);
 		}
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
-		public int childCount => children.Count;
-		public Transform GetChild(int index) => children[index];
 		public void Rotate(Vector3 eulers) { localRotation = localRotation * Quaternion.Euler(eulers); }
 		public void LookAt(Vector3 worldPosition) {
 			if ((worldPosition - position).magnitude > 1e-5f) rotation = Quaternion.LookRotation(worldPosition - position);

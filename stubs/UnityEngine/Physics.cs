@@ -66,7 +66,6 @@ namespace UnityEngine {
 
 	public class Collision {
 		public Collider collider;
-		public Rigidbody rigidbody;
 		public Transform transform;
 		public GameObject gameObject;
 		public ContactPoint[] contacts;
@@ -132,7 +131,7 @@ namespace UnityEngine {
 			Rigidbody otherBody = other.attachedRigidbody;
 			Transform otherTransform = otherBody ? otherBody.transform : other.transform;
 			object message = trigger ? other : new Collision {
-				collider = other, rigidbody = otherBody, transform = otherTransform, gameObject = otherTransform.gameObject,
+				collider = other, transform = otherTransform, gameObject = otherTransform.gameObject,
 				contacts = new[] { new ContactPoint { point = point } }
 			};
 			string name = trigger ? "OnTriggerEnter" : "OnCollisionEnter";
