@@ -44,6 +44,7 @@ public class TurretTests {
 		ally.ally = true;
 		weapon_controller gun = ally.GetComponentInChildren<weapon_controller>();
 		Run.Frames(60);
+		Assert.Equal("ally", ally.GetComponentInChildren<UnityEngine.UI.RawImage>().material.name);
 		Assert.False(gun.isFiring);
 		Assert.True(ally.transform.forward != Vector3.forward);
 		GameObject enemy = Run.Spawn("Enemies/turret", at + new Vector3(0, 0, 300));
