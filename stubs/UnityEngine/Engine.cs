@@ -46,8 +46,7 @@ namespace UnityEngine {
 
 		/// <summary>Empties the scene and the static state.</summary>
 		public static void Reset() {
-			foreach (GameObject go in objects) go.destroyed = true;
-			foreach (MonoBehaviour s in scripts) s.destroyed = true;
+			foreach (GameObject go in objects) MarkDestroyed(go);
 			objects.Clear(); scripts.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear();
 			Physics.Reset(); Input.Reset(); Resources.Reset();
 			clock = 0; frame = 0; Time.deltaTime = 0;
