@@ -51,6 +51,7 @@ namespace UnityEngine {
 			Physics.Reset(); Input.Reset(); Resources.Reset();
 			clock = 0; frame = 0; Time.deltaTime = 0;
 			Application.hasQuit = false;
+			Gizmos.color = default; Gizmos.matrix = default; Gizmos.lastFrustum = default;
 		}
 
 		static bool Runs(MonoBehaviour s) => !s.destroyed && s.enabled && s.gameObject.activeInHierarchy;
