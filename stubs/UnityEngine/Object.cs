@@ -195,8 +195,7 @@ namespace UnityEngine {
 			get => parentTransform;
 			// The world position, rotation and scale stay as they were.
 			set {
-				Vector3 p = position, s = lossyScale;
-				Quaternion r = rotation;
+				World(out Vector3 p, out Quaternion r, out Vector3 s);
 				SetParentRaw(value);
 				position = p;
 				rotation = r;

@@ -110,8 +110,10 @@ namespace UnityEngine {
 				return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
 			}
 			object value = Activator.CreateInstance(type);
-			foreach (JsonProperty p in v.EnumerateObject())
-				FindField(type, p.Name).SetValue(value, Convert(p.Value, FindField(type, p.Name).FieldType, prefab));
+			foreach (JsonProperty p in v.EnumerateObject()) {
+				FieldInfo f = FindField(type, p.Name);
+				f.SetValue(value, Convert(p.Value, f.FieldType, prefab));
+			}
 			return value;
 		}
 	}
