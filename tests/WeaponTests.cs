@@ -87,23 +87,21 @@ public class WeaponTests {
 		game_controller game = Run.Start();
 		Vector3 p = game.PlayerObject.transform.position;
 		game.PlayerObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
-		GameObject target = Run.Spawn("Levels/Shared/mine", p + new Vector3(120, 0, 100));
-		target.tag = "enemy";
+		hull_stats target = Run.Spawn("Enemies/turret", p + new Vector3(60, 0, 450)).GetComponent<hull_stats>();
 		Run.Press("FireSecondary", 1);
 		missile[] salvo = Run.Near<missile>(p, 20);
 		Assert.Equal(2, salvo.Length);
 		Assert.Equal(300, salvo[0].GetComponentInChildren<SphereCollider>().radius);
 		death_FX[] trails = salvo.Select(x => x.GetComponentInChildren<death_FX>()).ToArray();
-		for (int i = 0; i < 180 && target; i++) {
+		for (int i = 0; i < 240 && salvo.Any(x => x); i++) {
 			Run.Frames(1);
 			foreach (missile x in salvo) if (x) Assert.True(x.GetComponent<Rigidbody>().velocity.magnitude <= 160.1f);
 		}
-		Assert.False(target);
-		int hit = salvo[0] ? 1 : 0;
-		Assert.False(salvo[hit]);
-		Assert.True(trails[hit] && trails[hit].transform.parent == null && !trails[hit].particle_FX.isPlaying);
+		// Both missiles of the volley reach the turret: its 20 shields, then 30 armor.
+		Assert.Equal(30, target.armorCurrent);
+		Assert.All(trails, t => Assert.True(t && t.transform.parent == null && !t.particle_FX.isPlaying));
 		Run.Frames(61);
-		Assert.False(trails[hit]);
+		Assert.DoesNotContain(trails, t => t);
 
 		// A hostile missile takes the player for its target.
 		hull_stats hull = game.player.GetHullStats();

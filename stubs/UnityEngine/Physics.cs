@@ -1,9 +1,11 @@
 // A plain stand-in for the Unity engine's physics: bodies move by their velocity, colliders are
-// spheres, and a pair that starts to overlap sends OnCollisionEnter or OnTriggerEnter. No gravity,
-// no collision response, no layer matrix.
+// spheres, and a pair that starts to overlap sends OnCollisionEnter or OnTriggerEnter, unless the
+// project's collision matrix keeps their layers apart. No gravity, no collision response.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 namespace UnityEngine {
 	[Flags]
@@ -75,8 +77,28 @@ namespace UnityEngine {
 		public int value;
 		public static implicit operator int(LayerMask mask) => mask.value;
 		public static implicit operator LayerMask(int value) => new LayerMask { value = value };
-		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
-		public static int NameToLayer(string layerName) => Array.IndexOf(builtIn, layerName);
+		public static int NameToLayer(string layerName) => Array.IndexOf(Layers.names, layerName);
+	}
+
+	// The project's layer settings, ProjectSettings/layers.json beside the program: the user layers'
+	// names and the pairs of layers that the collision matrix keeps apart.
+	static class Layers {
+		internal static readonly string[] names = new string[32];
+		static readonly bool[,] apart = new bool[32, 32];
+
+		static Layers() {
+			new[] { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" }.CopyTo(names, 0);
+			string file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "layers.json");
+			if (!File.Exists(file)) return;
+			using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+			foreach (JsonProperty layer in doc.RootElement.GetProperty("layers").EnumerateObject()) names[layer.Value.GetInt32()] = layer.Name;
+			foreach (JsonElement pair in doc.RootElement.GetProperty("ignoreCollision").EnumerateArray()) {
+				int a = LayerMask.NameToLayer(pair[0].GetString()), b = LayerMask.NameToLayer(pair[1].GetString());
+				apart[a, b] = apart[b, a] = true;
+			}
+		}
+
+		internal static bool Apart(Collider a, Collider b) => apart[a.gameObject.layer, b.gameObject.layer];
 	}
 
 	public static class Physics {
@@ -112,7 +134,7 @@ namespace UnityEngine {
 					if (a.c == b.c || (b.body && (b.c.id < a.c.id || a.body == b.body))) continue;
 					float d = Vector3.Distance(a.p, b.p);
 					long key = Key(a.c, b.c);
-					if (d >= a.r + b.r || ignored.Contains(key)) continue;
+					if (d >= a.r + b.r || ignored.Contains(key) || Layers.Apart(a.c, b.c)) continue;
 					now.Add(key);
 					if (!touching.Contains(key)) enters.Add((a.c, b.c, a.p + (b.p - a.p) * (a.r / (a.r + b.r))));
 				}
