@@ -117,9 +117,9 @@ public class damageState : MonoBehaviour {
 			// determine damage of this crash
 			float collisionDamage;
 			// do damage from shields or straight to armor depending on status of shields.
-			if(source.shieldsCurrent > 0) {
-				// Damage uses the other ship's stats: shield collision damage while its shields
-				// are up, armor collision damage once they are down.
+			if(hull.shieldsCurrent > 0) {
+				// Damage uses the other ship's stats: its shield collision damage while this
+				// ship's shields are up, its armor collision damage once they are down.
 				collisionDamage = source.shieldCollisionDamage;
 			} else {
 				collisionDamage = source.armorCollisionDamage;
@@ -127,13 +127,13 @@ public class damageState : MonoBehaviour {
 
 			// determine if this crash was a critical hit.
 			float critDamage;
-			if(Random.Range(1, 100/source.collisionCritChance) == 1)
+			if(Random.Range(0, 100) < source.collisionCritChance)
 				critDamage = source.collisionCritMagnitude;
 			else
 				critDamage = 1;
 
 			// determine if this collision was a knock hit.
-			if(Random.Range(1, 100/source.knockChance) == 1) {
+			if(Random.Range(0, 100) < source.knockChance) {
 				// Pushes this ship away from the first contact point and stuns it for 0.4 s.
 				Vector3 knockDir = other.contacts[0].point - transform.position;
 				knockDir = -knockDir.normalized;
@@ -142,7 +142,7 @@ public class damageState : MonoBehaviour {
 			}
 
 			// determine if this collision was a stun hit.
-			if(Random.Range(1, 100/source.stunChance) == 1) {
+			if(Random.Range(0, 100) < source.stunChance) {
 				stun(source.stunMagnitude);
 			}
 

@@ -23,7 +23,7 @@ public class simpleDamageState : MonoBehaviour
 		float damage = enemyHullStats.armorCollisionDamage;
 		
 		float critMagnitude = 1;
-		float critRandom = Random.Range (1, 100/(enemyHullStats.collisionCritChance));
+		float critRandom = Random.Range (0, 100) < enemyHullStats.collisionCritChance ? 1 : 0;
 		if (critRandom == 1) { critMagnitude = enemyHullStats.collisionCritMagnitude;}
 
 		// Only armor is reduced; once it is at or below zero, the next collision destroys this

@@ -3,10 +3,10 @@ using UnityEngine;
 using Xunit;
 
 public class DamageTests {
-	static hull_stats Mine(game_controller game, Vector3 offset) {
+	static void Hit(game_controller game, Vector3 offset, System.Action<hull_stats> set = null) {
 		hull_stats mine = Run.Spawn("Levels/Shared/mine", game.PlayerObject.transform.position + offset).GetComponent<hull_stats>();
+		set?.Invoke(mine);
 		Run.Frames(1);
-		return mine;
 	}
 
 	[Fact]
@@ -16,31 +16,39 @@ public class DamageTests {
 		body.velocity = Vector3.zero;
 		hull_stats hull = game.player.GetHullStats();
 		Marker.On("FX/Explosions/armor_hit");
-		Mine(game, Vector3.zero);
-		Assert.Equal(25, hull.shieldsCurrent);
+		// Raised shields take the source's shield damage, armor its armor damage.
+		System.Action<hull_stats> shot = m => { m.shieldCollisionDamage = 5; m.armorCollisionDamage = 30; m.collisionCritChance = 0; };
+		Hit(game, Vector3.zero, shot);
+		Assert.Equal(45, hull.shieldsCurrent);
 		Assert.Equal(100, hull.armorCurrent);
+		hull.shieldsCurrent = 0;
+		Hit(game, Vector3.zero, shot);
+		Assert.Equal(70, hull.armorCurrent);
+		Assert.Equal(1, Marker.count);
 		Assert.False(game.player.isDisabled());
 
-		hull_stats mine = Run.Spawn("Levels/Shared/mine", game.PlayerObject.transform.position + new Vector3(0, 0, 8)).GetComponent<hull_stats>();
-		mine.collisionCritChance = 100;
-		mine.knockChance = 100;
-		mine.knockMagnitude = 1;
-		Run.Frames(1);
-		Assert.Equal(0, hull.shieldsCurrent);
+		// A chance of 50 gives crits and plain hits, a chance of 0 no crit.
+		foreach (int chance in new[] { 50, 0 }) {
+			var taken = new System.Collections.Generic.SortedSet<float>();
+			for (int i = 0; i < 20; i++) {
+				hull.shieldsCurrent = 50;
+				Hit(game, Vector3.zero, m => { m.shieldCollisionDamage = 1; m.collisionCritChance = chance; });
+				taken.Add(50 - hull.shieldsCurrent);
+			}
+			Assert.Equal(chance == 0 ? new float[] { 1 } : new float[] { 1, 2 }, taken);
+		}
+		Assert.False(game.player.isDisabled());
+
+		// A chance of 99.9 always hits.
+		Hit(game, new Vector3(0, 0, 8), m => { m.knockChance = 99.9f; m.knockMagnitude = 1; });
 		Run.Frames(1);
 		Assert.Equal(-33.3f, body.velocity.z, 1);
 		Assert.True(game.player.isDisabled());
 		Run.Frames(24);
 		Assert.False(game.player.isDisabled());
-		Assert.Equal(0, Marker.count);
 
 		body.velocity = Vector3.zero;
-		mine = Run.Spawn("Levels/Shared/mine", game.PlayerObject.transform.position).GetComponent<hull_stats>();
-		mine.stunChance = 100;
-		mine.stunMagnitude = 2;
-		Run.Frames(1);
-		Assert.Equal(75, hull.armorCurrent);
-		Assert.Equal(1, Marker.count);
+		Hit(game, Vector3.zero, m => { m.stunChance = 99.9f; m.stunMagnitude = 2; });
 		Run.Frames(90);
 		Assert.True(game.player.isDisabled());
 		Run.Frames(40);
@@ -71,7 +79,7 @@ public class DamageTests {
 		hull_stats hull = game.player.GetHullStats();
 		hull.shieldsCurrent = 0;
 		hull.armorCurrent = 10;
-		Mine(game, Vector3.zero);
+		Hit(game, Vector3.zero);
 		Assert.True(game.player.isDead());
 		Assert.Equal("YOU HAVE BEEN DESTROYED", game.PlayerObject.transform.Find("messages").Find("title").GetComponent<UnityEngine.UI.Text>().text);
 		Run.Frames(290);
@@ -87,14 +95,17 @@ public class DamageTests {
 		var at = new Vector3(0, 500, 0);
 		GameObject drone = Run.Spawn("Salvage/Drones/drone", at);
 		hull_stats hull = drone.GetComponent<hull_stats>();
-		for (int shot = 0; shot < 3; shot++) {
-			GameObject bullet = Run.Spawn("Projectiles/bullet", at);
-			bullet.GetComponent<hull_stats>().armorCollisionDamage = 20;
+		for (int shot = 0; shot < 2; shot++) {
+			hull_stats bullet = Run.Spawn("Projectiles/bullet", at).GetComponent<hull_stats>();
+			bullet.armorCollisionDamage = 20;
+			// A chance of 99.9 always crits: 40 of the drone's 30 armor.
+			bullet.collisionCritChance = shot == 0 ? 99.9f : 0;
+			bullet.collisionCritMagnitude = 2;
 			bullet.GetComponent<projectile>().hit_FX = null;
 			Run.Frames(1);
 		}
 		Assert.Equal(-10, hull.armorCurrent);
-		Assert.Equal(2, Marker.count);
+		Assert.Equal(1, Marker.count);
 		Assert.False(drone);
 		Assert.Equal(2, Run.Near<scrap>(at, 5).Length);
 	}

@@ -107,7 +107,7 @@ public class WeaponTests {
 		hull_stats hull = game.player.GetHullStats();
 		missile m = Run.Spawn("Projectiles/missile", p + new Vector3(-100, 0, -60)).GetComponent<missile>();
 		m.duration = 5;
-		m.GetComponent<hull_stats>().armorCollisionDamage = 20;
+		m.GetComponent<hull_stats>().shieldCollisionDamage = 20;
 		Run.Frames(180);
 		Assert.False(m);
 		Assert.True(hull.shieldsCurrent < hull.shieldsMax);
