@@ -27,6 +27,8 @@ public class UI_controller : MonoBehaviour {
 	}
 
 	void Update () {
+		// The maxima follow the hull's, which modules and later stat changes raise.
+		Setup ();
 		armor_slider.value = hull.armorCurrent;
 		shields_slider.value = hull.shieldsCurrent;
 		scrap_text.text = hull.scrap.ToString ();

@@ -33,5 +33,6 @@ public class salvage_controller : MonoBehaviour {
 	public void equipDrone(GameObject d) {
 		GameObject drone = Instantiate (d, transform.position, transform.rotation) as GameObject;
 		drone.transform.parent = droneMount.transform;
+		drone.GetComponent<drone> ().equipped = true;
 	}
 }

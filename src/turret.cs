@@ -35,6 +35,7 @@ public class turret : MonoBehaviour {
 
 	private SphereCollider detector;
 	private float counter;
+	private bool burst;
 
 	private bool dead;
 
@@ -119,9 +120,9 @@ public class turret : MonoBehaviour {
 				// so the trigger can pick a new one; in between it holds fire.
 				if(targetDistance < detectRange) {
 					calculateLead();
-					if(!equippedWeapon.isFiring && !game_controller.instance.player.isDead()) {
-						// fire() sets isFiring before its first yield, so the next frame does not
-						// start a second burst.
+					if(!burst && !game_controller.instance.player.isDead()) {
+						// fire() holds burst through the burst and its pause, so the next burst
+						// starts only after the pause has run.
 						StartCoroutine(fire());
 					}
 				} else if(targetDistance > escapeRange) {
@@ -164,10 +165,12 @@ public class turret : MonoBehaviour {
 	/// One burst: 1.5 to 4 s of firing, then a 0.5 to 2 s wait.
 	/// </summary>
 	IEnumerator fire() {
+			burst = true;
 			equippedWeapon.isFiring = true;
 			yield return new WaitForSeconds(Random.Range(1.5f, 4f));
 			equippedWeapon.isFiring = false;
 			yield return new WaitForSeconds(Random.Range(0.5f, 2f));
+			burst = false;
 	}
 
 	/// <summary>

@@ -87,12 +87,15 @@ public class RunTests {
 		game_controller game = Run.Start();
 		hull_stats hull = game.player.GetHullStats();
 		UI_controller hud = game.PlayerObject.GetComponentInChildren<UI_controller>();
-		hull.shieldsCurrent = 20;
+		// A module raises the maximum.
+		hull.shieldsMax = 60;
+		hull.shieldsCurrent = 55;
 		hull.scrap = 3;
 		game.player.displayMessage("Title", "Message", 0);
 		Run.Frames(60);
+		Assert.Equal(60, hud.shields_slider.maxValue);
 		Assert.Equal(hull.shieldsCurrent, hud.shields_slider.value);
-		Assert.InRange(hull.shieldsCurrent, 20, 23);
+		Assert.InRange(hull.shieldsCurrent, 56, 58);
 		Assert.Equal("3", hud.scrap_text.text);
 		Assert.Equal("Message", hud.module_message.text);
 		game.player.clearModule();

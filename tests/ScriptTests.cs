@@ -6,19 +6,26 @@ using Xunit;
 public class ScriptTests {
 	static readonly Vector3 away = new Vector3(0, 500, 0);
 
+	static salvage_controller Rig() {
+		var rig = new GameObject("rig");
+		rig.transform.position = away;
+		foreach (string mount in new[] { "weapons", "modules", "drones" }) new GameObject(mount).transform.parent = rig.transform;
+		return rig.AddComponent<salvage_controller>();
+	}
+
 	[Fact]
 	public void EquippedDronesFireWithThePrimaryUnlessStunned() {
 		Run.Start();
-		drone d = Run.Spawn("Salvage/Drones/drone", away).GetComponent<drone>();
+		GameObject loose = Run.Spawn("Salvage/Drones/drone", away + new Vector3(0, 0, 50));
+		salvage_controller mounts = Rig();
+		mounts.equipDrone(Run.Prefab("Salvage/Drones/drone"));
+		drone d = mounts.GetComponentInChildren<drone>();
 		Run.Frames(1);
 		weapon_controller gun = d.GetComponentInChildren<weapon_controller>();
 		Assert.Equal(d.gameObject, gun.ship);
 		Run.Press("FirePrimary", 1);
-		Assert.False(gun.isFiring);
-		d.equipped = true;
-		Run.Frames(1);
-		Run.Press("FirePrimary", 1);
 		Assert.True(gun.isFiring);
+		Assert.False(loose.GetComponentInChildren<weapon_controller>().isFiring);
 		Run.Frames(1);
 		Assert.False(gun.isFiring);
 		d.GetComponent<simpleDamageState>().stunned = true;
@@ -29,16 +36,14 @@ public class ScriptTests {
 	[Fact]
 	public void SalvageControllerMountsGunsModulesAndDrones() {
 		Run.Start();
-		var rig = new GameObject("rig");
-		rig.transform.position = away;
-		foreach (string mount in new[] { "weapons", "modules", "drones" }) new GameObject(mount).transform.parent = rig.transform;
-		salvage_controller mounts = rig.AddComponent<salvage_controller>();
+		salvage_controller mounts = Rig();
+		Transform rig = mounts.transform;
 		mounts.equipGun(Run.Prefab("Salvage/Weapons/cannon"));
 		mounts.equipModule(Run.Prefab("Salvage/Modules/Common/armor_plating"));
 		mounts.equipDrone(Run.Prefab("Salvage/Drones/drone"));
 		Assert.Equal("weapons", mounts.weapon.transform.parent.name);
-		Assert.NotNull(rig.transform.Find("modules").Find("armor_plating"));
-		Assert.NotNull(rig.transform.Find("drones").Find("drone"));
+		Assert.NotNull(rig.Find("modules").Find("armor_plating"));
+		Assert.NotNull(rig.Find("drones").Find("drone"));
 	}
 
 	[Fact]

@@ -30,6 +30,16 @@ public class TurretTests {
 		// 300 units at projectile speed 900.1, cut to a third: 0.111 s ahead.
 		Assert.Equal(target.x + 60 * 300 / 900.1f / 3, aimX, 0);
 
+		// A burst of 1.5 to 4 s, then a pause of 0.5 to 2 s before the next one.
+		body.velocity = Vector3.zero;
+		game.player.GetHullStats().armorCurrent = 10000;
+		int idle = 0;
+		for (int i = 0; i < 400; i++) {
+			Run.Frames(1);
+			if (!gun.isFiring) idle++;
+		}
+		Assert.InRange(idle, 30, 240);
+
 		body.velocity = Vector3.zero;
 		game.PlayerObject.transform.position = p + new Vector3(0, 0, -200);
 		Run.Frames(1);
@@ -42,11 +52,16 @@ public class TurretTests {
 		var at = new Vector3(0, 500, 0);
 		turret ally = Run.Spawn("Enemies/turret", at).GetComponent<turret>();
 		ally.ally = true;
+		// The layer that the turret launcher gives it.
+		ally.gameObject.layer = 10;
 		weapon_controller gun = ally.GetComponentInChildren<weapon_controller>();
 		Run.Frames(60);
 		Assert.Equal("ally", ally.GetComponentInChildren<UnityEngine.UI.RawImage>().material.name);
 		Assert.False(gun.isFiring);
 		Assert.True(ally.transform.forward != Vector3.forward);
+		// One past detectRange is no target, through its body or its trigger.
+		Run.Spawn("Enemies/turret", at + new Vector3(0, 0, -450));
+		Run.Frames(2);
 		GameObject enemy = Run.Spawn("Enemies/turret", at + new Vector3(0, 0, 300));
 		Run.Frames(2);
 		Assert.True(gun.isFiring);
