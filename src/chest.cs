@@ -23,7 +23,7 @@ public class chest : MonoBehaviour {
 		}
 	}
 
-	private void OnlevelWasLoaded() {
+	private void OnLevelWasLoaded() {
 		// levelIndex/2 is integer division. E.g. cost 10 on level 4 gives 10 * (10 + 2) = 120.
 		cost = cost * (cost + game_controller.instance.levelIndex / 2);
 		costDisplay.text = cost.ToString();

@@ -86,7 +86,8 @@ public class damageState : MonoBehaviour {
 	}
 
 	private void unStun() {
-		stunned = false;
+		// A dead ship stays stunned.
+		if(!dead) stunned = false;
 	}
 
 	public bool isDead() {
@@ -188,6 +189,7 @@ public class damageState : MonoBehaviour {
 				} else {
 					hull.armorCurrent = 0;
 					stunned = true;
+					dead = true;
 				}
 			}
 		}

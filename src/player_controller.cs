@@ -234,6 +234,7 @@ public class player_controller : MonoBehaviour {
 		UI.gameObject.SetActive (false);
 		ship_instance.gameObject.SetActive (false);
 		primary_weapon_instance.gameObject.SetActive (false);
+		secondary_weapon_instance.gameObject.SetActive (false);
 		// Invoke finds the method by name, so renaming endGame breaks this 5 second delayed call.
 		Invoke ("endGame", 5);
 	}

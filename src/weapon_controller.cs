@@ -55,7 +55,7 @@ public class weapon_controller : MonoBehaviour {
 
 	void Update () {
 
-		if (!game_controller.instance.loading || !game_controller.instance.paused) {
+		if (!game_controller.instance.loading && !game_controller.instance.paused) {
 			// Weapons have unlimited ammo or a finite amount
 			if (wep_stats.clipSizeCurrent > 0 || wep_stats.clipSizeMax == 0) {
 				if (firerate_counter > 0) {
@@ -72,7 +72,8 @@ public class weapon_controller : MonoBehaviour {
 					firerate_counter = (1 / wep_stats.fireRate);
 				}
 			} else {
-				if (playerWeapon && wep_stats.clipSizeCurrent == 0 && reload_counter != 0 && wep_stats.clipSizeMax > 0) {
+				// The sound plays once, on the reload's first frame, while the timer is still full.
+				if (playerWeapon && wep_stats.clipSizeCurrent == 0 && reload_counter == (1 / wep_stats.reloadSpeed) && wep_stats.clipSizeMax > 0) {
 					reload_audio.Play ();
 				}
 				if (reload_counter > 0) {

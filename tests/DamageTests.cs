@@ -71,6 +71,17 @@ public class DamageTests {
 			Run.Frames(40);
 			Assert.Equal(31, hull.shieldsCurrent);
 		}
+
+		// A crash that takes the last armor kills, and the ship stays stunned.
+		game_controller last = Run.Start();
+		hull_stats h = last.player.GetHullStats();
+		h.shieldsMax = h.shieldsCurrent = 0;
+		h.armorCurrent = 10;
+		last.PlayerObject.GetComponent<Rigidbody>().velocity = new Vector3(0, 0, 40);
+		Run.Spawn("Levels/AsteroidBelt/UncommonTerrain/large_asteroid", last.PlayerObject.transform.position + new Vector3(0, 0, 70));
+		Run.Frames(60);
+		Assert.True(last.player.GetDamageState().isDead());
+		Assert.True(last.player.isDisabled());
 	}
 
 	[Fact]
@@ -79,10 +90,15 @@ public class DamageTests {
 		hull_stats hull = game.player.GetHullStats();
 		hull.shieldsCurrent = 0;
 		hull.armorCurrent = 10;
+		// The dead ship stops firing the weapon it held.
+		Marker.On("Projectiles/missile");
+		Input.SetButton("FireSecondary", true);
 		Hit(game, Vector3.zero);
 		Assert.True(game.player.isDead());
+		Marker.count = 0;
 		Assert.Equal("YOU HAVE BEEN DESTROYED", game.PlayerObject.transform.Find("messages").Find("title").GetComponent<UnityEngine.UI.Text>().text);
 		Run.Frames(290);
+		Assert.Equal(0, Marker.count);
 		Assert.False(Application.hasQuit);
 		Run.Frames(10);
 		Assert.True(Application.hasQuit);

@@ -13,7 +13,8 @@ static class Run {
 		Random.InitState(seed);
 		setup?.Invoke();
 		Object.Instantiate(Prefab("game_controller"));
-		Frames(2);
+		// Two frames of warp, then the weapons fill their clips.
+		Frames(3);
 		return game_controller.instance;
 	}
 

@@ -25,7 +25,14 @@ public class WeaponTests {
 		Assert.True(cannon.GetComponent<AudioSource>().isPlaying);
 		Run.Frames(100);
 		Assert.Equal(0, cannon.wep_stats.clipSizeCurrent);
+		// The reload sound started once, when the clip ran out.
+		Assert.True(cannon.GetComponent<AudioSource>().time > 1.6f);
 		Run.Frames(30);
+		Assert.Equal(20, cannon.wep_stats.clipSizeCurrent);
+
+		// A paused game holds fire.
+		game.paused = true;
+		Run.Press("FirePrimary", 30);
 		Assert.Equal(20, cannon.wep_stats.clipSizeCurrent);
 	}
 

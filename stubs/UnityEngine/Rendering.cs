@@ -42,8 +42,11 @@ namespace UnityEngine {
 	}
 
 	public class AudioSource : Behaviour {
+		double startedAt;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		// The playback position: Play starts the sound over from 0.
+		public float time => isPlaying ? (float)(Engine.clock - startedAt) : 0;
+		public void Play() { isPlaying = true; startedAt = Engine.clock; }
 	}
 
 	public class ParticleSystem : Component {
