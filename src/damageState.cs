@@ -14,6 +14,7 @@ public class damageState : MonoBehaviour {
 
 	public hull_stats hull;
 	public bool stunned;
+	private float stunEnd;
 	private bool dead;
 	private FX_list FX;
 
@@ -79,10 +80,14 @@ public class damageState : MonoBehaviour {
 
 	private void stun(float duration) {
 		stunned = true;
-		// Cancels every coroutine on this component. Repeated stuns queue several unStun calls,
-		// and the earliest one ends the stun.
+		// Cancels every coroutine on this component. Only a stun that ends later than the pending
+		// one replaces its unStun call, so the longest stun runs out in full.
 		StopAllCoroutines();
-		Invoke("unStun", duration);
+		if(Time.time + duration > stunEnd) {
+			stunEnd = Time.time + duration;
+			CancelInvoke("unStun");
+			Invoke("unStun", duration);
+		}
 	}
 
 	private void unStun() {

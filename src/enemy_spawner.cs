@@ -53,14 +53,14 @@ public class enemy_spawner : MonoBehaviour {
 				}
 			}
 			if(strong_spawnrate > 0) {
-				int strongGroup = (int) Random.Range(0, 1) + (int) strong_groupsize;
+				int strongGroup = (int) Random.Range(0, 2) + (int) strong_groupsize;
 				for(int i = 0; i < strongGroup; i++) {
 					spawnStrong(randSpawnPoint);
 					yield return new WaitForSeconds(2);
 				}
 			}
 			if(support_spawnrate > 0) {
-				int supportGroup = (int) Random.Range(0, 1) + (int) support_groupsize;
+				int supportGroup = (int) Random.Range(0, 2) + (int) support_groupsize;
 				for(int i = 0; i < supportGroup; i++) {
 					spawnSupport(randSpawnPoint);
 					yield return new WaitForSeconds(2);

@@ -42,32 +42,31 @@ public class level_builder : MonoBehaviour {
 		for(int i = 0; i <= gamestate.Length - 1; i++) {
 			randomlyPlace(gamestate[i] as GameObject, 1, 1000, 0, Quaternion.identity, false);
 		}
-		// These loops use <=, so each runs count + 1 times: 2001 edge rocks, and stationCount 3
-		// tries 4 stations.
+		// The edge ring takes 2001 rocks; each count below is tried that many times.
 		for(int i = 0; i <= 2000; i++) {
 			randomlyPlaceEdge(commonTerrain[Random.Range(0, commonTerrain.Length)], Random.Range(6, 8), randomRotation());
 		}
-		for(int i = 0; i <= backgroundDensity; i++) {
+		for(int i = 0; i < backgroundDensity; i++) {
 			// Background sits 600 to 3999 units below the plane at scale 2 to 6. Later checked
 			// placements lose space to earlier ones, so common terrain goes last.
 			randomlyPlace(backgroundTerrain[Random.Range(0, backgroundTerrain.Length)] as GameObject, Random.Range(2, 7), 18000, -Random.Range(600, 4000), randomRotation(), true);
 		}
-		for(int i = 0; i <= stationCount; i++) {
+		for(int i = 0; i < stationCount; i++) {
 			randomlyPlace(stations[Random.Range(0, stations.Length)] as GameObject, 1, 10000, 0, Quaternion.identity, true);
 		}
-		for(int i = 0; i <= uncommonTerrainCount; i++) {
+		for(int i = 0; i < uncommonTerrainCount; i++) {
 			randomlyPlace(uncommonTerrain[Random.Range(0, uncommonTerrain.Length)] as GameObject, 1, 10000, 0, Quaternion.identity, true);
 		}
-		for(int i = 0; i <= uncommonDevicesCount; i++) {
+		for(int i = 0; i < uncommonDevicesCount; i++) {
 			randomlyPlace(uncommonDevices[Random.Range(0, uncommonDevices.Length)] as GameObject, 1, 10000, 0, Quaternion.identity, true);
 		}
-		for(int i = 0; i <= hazardCount; i++) {
+		for(int i = 0; i < hazardCount; i++) {
 			randomlyPlace(hazards[Random.Range(0, hazards.Length)] as GameObject, 1, 10000, 0, Quaternion.identity, true);
 		}
-		for(int i = 0; i <= commonDevicesCount; i++) {
+		for(int i = 0; i < commonDevicesCount; i++) {
 			randomlyPlace(commonDevices[Random.Range(0, commonDevices.Length)] as GameObject, 1, 10000, 0, Quaternion.identity, true);
 		}
-		for(int i = 0; i <= commonTerrainCount; i++) {
+		for(int i = 0; i < commonTerrainCount; i++) {
 			// Scale 1 or 2; the int max is exclusive.
 			randomlyPlace(commonTerrain[Random.Range(0, commonTerrain.Length)] as GameObject, Random.Range(1, 3), 13500, 0, randomRotation(), true);
 		}

@@ -6,11 +6,11 @@ public class rand_rotation : MonoBehaviour {
 
 	void Start() {
 		r = Random.rotation;
-		// These are quaternion components, not angles: each unchecked axis keeps the current x, y
-		// or z component, while w comes from the random rotation.
-		if(!rand_x) r.x = transform.rotation.x;
-		if(!rand_y) r.y = transform.rotation.y;
-		if(!rand_z) r.z = transform.rotation.z;
-		transform.rotation = r;
+		// Each unchecked axis keeps the current angle, each checked one takes the random rotation's.
+		Vector3 angles = r.eulerAngles;
+		if(!rand_x) angles.x = transform.rotation.eulerAngles.x;
+		if(!rand_y) angles.y = transform.rotation.eulerAngles.y;
+		if(!rand_z) angles.z = transform.rotation.eulerAngles.z;
+		transform.rotation = Quaternion.Euler(angles);
 	}
 }

@@ -128,6 +128,7 @@ public class turret : MonoBehaviour {
 				} else if(targetDistance > escapeRange) {
 					if(ally) {
 						target = null;
+						targetRigidbody = null;
 					}
 				} else {
 					if(equippedWeapon.isFiring) {

@@ -73,7 +73,8 @@ public class ScriptTests {
 		Run.Prefab("Levels/AsteroidBelt/BackgroundTerrain/distant_asteroid").GetComponent<rand_rotation>().rand_y = false;
 		Transform rock = Run.Spawn("Levels/AsteroidBelt/BackgroundTerrain/distant_asteroid", away).transform;
 		Run.Frames(1);
-		Assert.Equal(0, rock.rotation.y);
+		// No turn about y: forward stays in the y-z plane.
+		Assert.Equal(0, rock.forward.x, 4);
 		Assert.NotEqual(1, rock.rotation.w);
 	}
 

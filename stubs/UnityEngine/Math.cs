@@ -55,6 +55,16 @@ namespace UnityEngine {
 			return From(Num.Quaternion.CreateFromYawPitchRoll(y * d, x * d, z * d));
 		}
 		public static Quaternion Euler(Vector3 e) => Euler(e.x, e.y, e.z);
+		// The angles that Euler turns back into this rotation, each from 0 to 360.
+		public Vector3 eulerAngles {
+			get {
+				double d = 180 / System.Math.PI;
+				double ax = System.Math.Asin(System.Math.Clamp(2 * (w * x - y * z), -1, 1));
+				double ay = System.Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
+				double az = System.Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
+				return new Vector3((float)((ax * d + 360) % 360), (float)((ay * d + 360) % 360), (float)((az * d + 360) % 360));
+			}
+		}
 		internal static Quaternion Inverse(Quaternion q) => From(Num.Quaternion.Inverse(q.N));
 		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 		public static Quaternion LookRotation(Vector3 forward, Vector3 up) {

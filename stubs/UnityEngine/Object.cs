@@ -170,6 +170,7 @@ namespace UnityEngine {
 		public void Invoke(string methodName, float time) {
 			Engine.invokes.Add((this, methodName, Engine.clock + time, Engine.frame));
 		}
+		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 	}
 
 	public sealed class Coroutine {
