@@ -8,10 +8,10 @@ public class clearArea : MonoBehaviour {
 		// Runs once at Start. A match removes the whole parent, so each terrain collider in range
 		// needs a parent.
 		Collider[] hitColliders = Physics.OverlapSphere(transform.position,size);
-		foreach(Collider asdf in hitColliders)
+		foreach(Collider hitCollider in hitColliders)
 		{
-			if(asdf.transform.tag == "terrain" && asdf.transform.parent.tag == "terrain" )
-				Destroy(asdf.transform.parent.gameObject);
+			if(hitCollider.transform.tag == "terrain" && hitCollider.transform.parent.tag == "terrain" )
+				Destroy(hitCollider.transform.parent.gameObject);
 		}
 	}
 }

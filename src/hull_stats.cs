@@ -139,12 +139,12 @@ public class hull_stats : MonoBehaviour
 	/// </summary>
 	public void TankDifficultyAdjust()
 	{
-		float asdf = game_controller.instance.difficulty;
-		shieldsMax += asdf*2;
-		armorMax += asdf*2;
-		shieldsUp += asdf/100;
-		armorCollisionDamage += asdf/100;
-		shieldCollisionDamage += asdf/100;
+		float difficulty = game_controller.instance.difficulty;
+		shieldsMax += difficulty*2;
+		armorMax += difficulty*2;
+		shieldsUp += difficulty/100;
+		armorCollisionDamage += difficulty/100;
+		shieldCollisionDamage += difficulty/100;
 	}
 
 	public void GlassCannonAdjust()

@@ -110,17 +110,17 @@ public class weapon_stats : MonoBehaviour
 	public void AssaultDifficultyAdjust()
 	{
 		// With difficulty 50, each listed stat gains 0.5 and projectileMagnitude gains 0.25.
-		float asdf = game_controller.instance.difficulty;
-		fireRate  		+=	asdf/100;
+		float difficulty = game_controller.instance.difficulty;
+		fireRate  		+=	difficulty/100;
 
-		hullDamage		+=	asdf/100;
-		shieldDamage	+=	asdf/100;
+		hullDamage		+=	difficulty/100;
+		shieldDamage	+=	difficulty/100;
 
-		critChance		+=	asdf/100;
-		critMagnitude	+=	asdf/100;
+		critChance		+=	difficulty/100;
+		critMagnitude	+=	difficulty/100;
 
-		projectileSpeed	+=	asdf/100;
-		projectileMagnitude	+=	asdf/200;
+		projectileSpeed	+=	difficulty/100;
+		projectileMagnitude	+=	difficulty/200;
 
 	}
 
@@ -144,13 +144,13 @@ public class weapon_stats : MonoBehaviour
 	public void SupportDifficultyAdjust()
 	{
 		// Each listed stat gains difficulty/100, so difficulty 100 adds 1.
-		float asdf = game_controller.instance.difficulty;
-		stunChance 		+= asdf/100;
-		stunMagnitude 	+= asdf/100;
-		knockChance 	+= asdf/100;
-		knockMagnitude 	+= asdf/100;
-		fireRate 		+= asdf/100;
-		duration 		+= asdf/100;
-		reloadSpeed 	+= asdf/100;
+		float difficulty = game_controller.instance.difficulty;
+		stunChance 		+= difficulty/100;
+		stunMagnitude 	+= difficulty/100;
+		knockChance 	+= difficulty/100;
+		knockMagnitude 	+= difficulty/100;
+		fireRate 		+= difficulty/100;
+		duration 		+= difficulty/100;
+		reloadSpeed 	+= difficulty/100;
 	}
 }
