@@ -99,15 +99,14 @@ public class damageState : MonoBehaviour {
 		return dead;
 	}
 	public void spawn_FX() {
-		GameObject spawn_instance = Instantiate(FX.spawn_FX, (transform.position + Vector3.forward*3), transform.rotation) as GameObject;
+		GameObject spawn_instance = Instantiate(FX.spawn_FX, (transform.position + Vector3.forward*3), transform.rotation);
 		spawn_instance.transform.parent = transform;
 		Destroy(spawn_instance, 4);
 	}
 
 	public void death_FX () {
 		// instantiate the explosion and destroy it after eight seconds.
-		GameObject death_effect = Instantiate(FX.death_FX, transform.position, transform.rotation) as GameObject;
-		Destroy(death_effect, 8);
+		Destroy(Instantiate(FX.death_FX, transform.position, transform.rotation), 8);
 	}
 
 	void OnCollisionEnter(Collision other) {

@@ -22,7 +22,7 @@ public class drone : MonoBehaviour {
 		}
 
 		// Weapon logic
-		this.weapon_instance = Instantiate (StartingWeapon, transform.position, transform.rotation) as GameObject;
+		this.weapon_instance = Instantiate (StartingWeapon, transform.position, transform.rotation);
 		weapon_instance.transform.parent = transform;
 		this.weapon = weapon_instance.GetComponent<weapon_controller> ();
 

@@ -46,21 +46,21 @@ public class enemy_spawner : MonoBehaviour {
 			// Here a spawn rate only switches its group on when it is above zero.
 			if(weak_spawnrate > 0) {
 				// give the group sizes some variance
-				int weakGroup = (int) Random.Range(0, 2) + (int) weak_groupsize;
+				int weakGroup = Random.Range(0, 2) + (int) weak_groupsize;
 				for(int i = 0; i < weakGroup; i++) {
 					spawnWeak(randSpawnPoint);
 					yield return new WaitForSeconds(1);
 				}
 			}
 			if(strong_spawnrate > 0) {
-				int strongGroup = (int) Random.Range(0, 2) + (int) strong_groupsize;
+				int strongGroup = Random.Range(0, 2) + (int) strong_groupsize;
 				for(int i = 0; i < strongGroup; i++) {
 					spawnStrong(randSpawnPoint);
 					yield return new WaitForSeconds(2);
 				}
 			}
 			if(support_spawnrate > 0) {
-				int supportGroup = (int) Random.Range(0, 2) + (int) support_groupsize;
+				int supportGroup = Random.Range(0, 2) + (int) support_groupsize;
 				for(int i = 0; i < supportGroup; i++) {
 					spawnSupport(randSpawnPoint);
 					yield return new WaitForSeconds(2);

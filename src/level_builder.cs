@@ -91,7 +91,7 @@ public class level_builder : MonoBehaviour {
 		Vector3 randSpawnPoint = transform.position + Random.insideUnitSphere * spread;
 		randSpawnPoint.y = depth;
 		if(!Physics.CheckSphere(randSpawnPoint, 20) || !terrainCheck) {
-			GameObject instance = Instantiate(o, randSpawnPoint, rot) as GameObject;
+			GameObject instance = Instantiate(o, randSpawnPoint, rot);
 			// Scale is relative to the builder's own scale.
 			instance.transform.localScale = transform.localScale * scale;
 			instance.transform.parent = transform;

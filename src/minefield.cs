@@ -18,7 +18,7 @@ public class minefield : MonoBehaviour {
 					float r = Random.Range(0.0f, variance);
 					// r is uniform in 0..variance, so each cell gets a mine about 75% of the time.
 					if(r <= (variance / 2) + (variance / 4)) {
-						GameObject m = Instantiate(minePrefab, transform.position + new Vector3(i, 0, j), Quaternion.identity) as GameObject;
+						GameObject m = Instantiate(minePrefab, transform.position + new Vector3(i, 0, j), Quaternion.identity);
 						m.transform.parent = transform;
 					}
 				}

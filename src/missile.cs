@@ -108,8 +108,7 @@ public class missile : MonoBehaviour
 		{
 			if (terrain_hit_FX != null)
 			{
-				GameObject temp = Instantiate (terrain_hit_FX, transform.position, transform.rotation) as GameObject;
-				Destroy (temp, 5);
+				Destroy (Instantiate (terrain_hit_FX, transform.position, transform.rotation), 5);
 			}
 		}
 		// Any collision destroys the missile at once; terrain only adds its own effect first.
@@ -139,8 +138,7 @@ public class missile : MonoBehaviour
 		death_FX_player.DestroySelf(1);
 		if (hit_FX != null)
 		{
-			GameObject temp = Instantiate(hit_FX, transform.position, transform.rotation) as GameObject;
-			Destroy(temp, 10);
+			Destroy(Instantiate(hit_FX, transform.position, transform.rotation), 10);
 		}
 		Destroy(transform.gameObject);
 	}

@@ -35,9 +35,9 @@ public class player_controller : MonoBehaviour {
 		// Keeps this object alive across scene loads, so the ship and its children carry on from
 		// level to level.
 		DontDestroyOnLoad (this);
-		this.ship_instance = Instantiate(ShipSelection, transform.position, transform.rotation) as GameObject;
-		this.primary_weapon_instance = Instantiate(PrimarySelection, transform.position, transform.rotation) as GameObject;
-		this.secondary_weapon_instance = Instantiate(SecondarySelection, transform.position, transform.rotation) as GameObject;
+		this.ship_instance = Instantiate(ShipSelection, transform.position, transform.rotation);
+		this.primary_weapon_instance = Instantiate(PrimarySelection, transform.position, transform.rotation);
+		this.secondary_weapon_instance = Instantiate(SecondarySelection, transform.position, transform.rotation);
 		ship_instance.transform.parent = transform;
 		primary_weapon_instance.transform.parent = transform;
 		secondary_weapon_instance.transform.parent = transform;

@@ -18,8 +18,7 @@ public class projectile : MonoBehaviour
         {
             if (terrain_hit_FX != null)
             {
-                GameObject temp = Instantiate(terrain_hit_FX, transform.position, transform.rotation) as GameObject;
-                Destroy(temp, 5);
+                Destroy(Instantiate(terrain_hit_FX, transform.position, transform.rotation), 5);
             }
         }
 		//Standard hit FX.
@@ -27,8 +26,7 @@ public class projectile : MonoBehaviour
         {
             if (hit_FX != null)
             {
-                GameObject temp = Instantiate(hit_FX, transform.position, transform.rotation) as GameObject;
-                Destroy(temp, 5);
+                Destroy(Instantiate(hit_FX, transform.position, transform.rotation), 5);
             }
         }
         

@@ -21,17 +21,17 @@ public class salvage_controller : MonoBehaviour {
 	public void equipGun(GameObject w) {
 		// Only the last gun equipped is kept in weapon. Earlier instances stay parented under the
 		// mount.
-		weapon = Instantiate (w, transform.position, transform.rotation) as GameObject;
+		weapon = Instantiate (w, transform.position, transform.rotation);
 		weapon.transform.parent = weaponMount.transform;
 	}
 
 	public void equipModule(GameObject m) {
-		GameObject module = Instantiate (m, transform.position, transform.rotation) as GameObject;
+		GameObject module = Instantiate (m, transform.position, transform.rotation);
 		module.transform.parent = moduleMount.transform;
 	}
 
 	public void equipDrone(GameObject d) {
-		GameObject drone = Instantiate (d, transform.position, transform.rotation) as GameObject;
+		GameObject drone = Instantiate (d, transform.position, transform.rotation);
 		drone.transform.parent = droneMount.transform;
 		drone.GetComponent<drone> ().equipped = true;
 	}

@@ -12,14 +12,14 @@ public class spawn_object : MonoBehaviour {
 			int random_index = Random.Range(0, objects.Length);
 			if(objects[random_index] != null) {
 				// The spawn always faces 180 degrees about y, ignoring this object's rotation.
-				object_instance = Instantiate(objects[random_index], transform.position, Quaternion.Euler(0, 180, 0)) as GameObject;
+				object_instance = Instantiate(objects[random_index], transform.position, Quaternion.Euler(0, 180, 0));
 				object_instance.transform.parent = transform;
 			}
 		}
 		else {
 			// The single-entry path needs at least one element.
 			if(objects[0] != null) {
-				object_instance = Instantiate(objects[0], transform.position, Quaternion.Euler(0, 180, 0)) as GameObject;
+				object_instance = Instantiate(objects[0], transform.position, Quaternion.Euler(0, 180, 0));
 				object_instance.transform.parent = transform;
 			}
 		}

@@ -24,7 +24,7 @@ public class station : MonoBehaviour
 	{
 		// The station role comes from the GameObject name, so it must be named exactly warpgate,
 		// generator, navigation or server.
-		station_type = this.transform.name.ToString();
+		station_type = this.transform.name;
 
 		repaired = false;
 

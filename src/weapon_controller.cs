@@ -96,7 +96,7 @@ public class weapon_controller : MonoBehaviour {
 	}
 
 	private void createProjectile (Transform T) {
-		GameObject tempObj = Instantiate (projectile, T.position, T.rotation) as GameObject;
+		GameObject tempObj = Instantiate (projectile, T.position, T.rotation);
 
 		hull_stats hull = tempObj.GetComponent<hull_stats>();
 		Rigidbody rigidbody = tempObj.GetComponent<Rigidbody> ();
@@ -128,8 +128,7 @@ public class weapon_controller : MonoBehaviour {
 			// velocity and force code below acts on it.
 			hull = instanceTurret.GetComponent<hull_stats> ();
 			rigidbody = instanceTurret.GetComponent<Rigidbody> ();
-			weapon_stats tempTurretStats = tempTurret.GetWeaponStats ();
-			tempTurretStats.AddWeaponStats(wep_stats);
+			tempTurret.GetWeaponStats ().AddWeaponStats(wep_stats);
 
 			if (ally == true) {
 				tempTurret.ally = true;
