@@ -6,8 +6,8 @@ public class UV_scroll : MonoBehaviour
 	public Vector2 Scroll_1 = new Vector2(0.02f,0.0f);
 	public Vector2 Scroll_2 = new Vector2(0.02f,0.0f);
 
-	private Vector2 Offset_1 = new Vector2(0.0f,0.0f);
-	private Vector2 Offset_2 = new Vector2(0.0f,0.0f);
+	private Vector2 Offset_1 = Vector2.zero;
+	private Vector2 Offset_2 = Vector2.zero;
 	
 	void Update()
 	{

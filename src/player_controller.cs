@@ -71,7 +71,7 @@ public class player_controller : MonoBehaviour {
 	public void enterWarp() {
 		// Warp puts the ship at the origin facing +Z with no velocity and stuns it, so input is
 		// ignored until exitWarp.
-		transform.position = new Vector3 (0, 0, 0);
+		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.LookRotation (Vector3.forward);
 		self_rigidbody.velocity = Vector3.zero;
 		disabled (true);

@@ -132,7 +132,7 @@ public class weapon_controller : MonoBehaviour {
 
 			if (ally == true) {
 				tempTurret.ally = true;
-				instanceTurret.layer = 10;
+				instanceTurret.layer = LayerMask.NameToLayer ("ally");
 			}
 			if (wep_stats.duration > 0) {
 				tempTurret.death (wep_stats.duration);

@@ -6,6 +6,7 @@ namespace UnityEngine {
 	public struct Vector2 {
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0, 0);
 		public float magnitude => (float)System.Math.Sqrt(x * x + y * y);
 		public Vector2 normalized => magnitude > 1e-5f ? this / magnitude : new Vector2();
 		public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
