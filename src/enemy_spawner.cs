@@ -42,27 +42,27 @@ public class enemy_spawner : MonoBehaviour {
 			}
 
 			// group spawning
-			Vector3 randSpawnPoint = player.transform.position;
+			Vector3 spawnPoint = player.transform.position;
 			// Here a spawn rate only switches its group on when it is above zero.
 			if(weak_spawnrate > 0) {
 				// give the group sizes some variance
 				int weakGroup = Random.Range(0, 2) + (int) weak_groupsize;
 				for(int i = 0; i < weakGroup; i++) {
-					spawnWeak(randSpawnPoint);
+					spawnWeak(spawnPoint);
 					yield return new WaitForSeconds(1);
 				}
 			}
 			if(strong_spawnrate > 0) {
 				int strongGroup = Random.Range(0, 2) + (int) strong_groupsize;
 				for(int i = 0; i < strongGroup; i++) {
-					spawnStrong(randSpawnPoint);
+					spawnStrong(spawnPoint);
 					yield return new WaitForSeconds(2);
 				}
 			}
 			if(support_spawnrate > 0) {
 				int supportGroup = Random.Range(0, 2) + (int) support_groupsize;
 				for(int i = 0; i < supportGroup; i++) {
-					spawnSupport(randSpawnPoint);
+					spawnSupport(spawnPoint);
 					yield return new WaitForSeconds(2);
 				}
 			}
